@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class HappyFx : Fx
+{
+    /// <summary>
+    /// Runs the kill callback through base, then returns to the pool.
+    /// </summary>
+    public override void FxOnKill()
+    {
+        base.FxOnKill();
+        GameManager.instance._poolmanager.TakeToPool<HappyFx>(this);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using  DarkTonic.MasterAudio;
+public class gabage : Trap
+{
+    protected override void PlayAttackAnimation()
+    {
+        base.PlayAttackAnimation();
+        // Checked after the base call, so the sound follows the attacked state the base call
+        // leaves.
+        if(!attacked)
+        {
+        MasterAudio.PlaySound3DAtVector3("铁垃圾桶", m_Transform.position);
+        }
+
+    }
+  
+}

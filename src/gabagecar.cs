@@ -1,0 +1,9 @@
+using UnityEngine;
+using DarkTonic.MasterAudio;
+/// <summary>
+/// Adds nothing to Trap; all behaviour comes from the base class.
+/// </summary>
+public class gabagecar : Trap
+{
+
+}

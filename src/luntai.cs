@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class luntai : MonoBehaviour
+{
+    bool over ;
+    /// <summary>
+    /// Any collider entering ends the level: the player is placed at a fixed spot, faces left and
+    /// sleeps.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D other) {
+        over = true;
+        GameManager.instance.player.SetCanMove = true;
+        GameManager.instance.player.m_Transform.position = new Vector3(278.510010f,-3.26000023f,-0.326000005f);
+        GameManager.instance.player.Direction = Vector2.left;
+        GameManager.instance.player.Sleep();
+        GameManager.instance.Game_State = game_state.complete;
+    }
+}
