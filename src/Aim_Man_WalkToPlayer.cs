@@ -33,7 +33,7 @@ public class Aim_Man_WalkToPlayer : ActionNode
 		// Fails once the enemy is more than MaxChaseDistance from its spawn point, which caps how
 		// far it is dragged from home.
 		if(Vector2.Distance(context.man.SpawnPos,context.man.m_Transform.position) > MaxChaseDistance) return State.Failure;
-		if(GameManager.instance.Game_State == GameState.Finish) return State.Failure;
+		if(GameManager.instance.Game_State == game_state.complete) return State.Failure;
 		if(GameManager.instance.player.CloseAllAction) return State.Failure;
 		Vector2 target = new Vector2(GameManager.instance.player.m_Transform.position.x,GameManager.instance.player.m_Transform.position.y);
 		Vector2 curPos = new Vector2(context.transform.position.x,context.transform.position.y);

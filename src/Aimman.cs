@@ -151,6 +151,7 @@ public class Aimman : Police
                {
                    Action = true;
                    catched = true;
+                   GameManager.instance.player.Chasedman = this;
                    GameManager.instance.player.ToAnimation("idle");
                    GameManager.instance.player.CloseAllAction = true;
                    GameManager.instance.player.m_Transform.parent = handweapon.m_Transform;

@@ -138,6 +138,6 @@ public class AnimationCollictiones : NamedAnimancerComponent
     public void DeleteAnimationLayer(int layer)
     {
         Layers[layer].DestroyStates();
-        if (!NowAnimationName.ContainsKey(layer)) NowAnimationName[layer] = "none";
+        if (NowAnimationName.ContainsKey(layer)) NowAnimationName[layer] = "none";
     }
 }

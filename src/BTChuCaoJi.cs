@@ -26,6 +26,28 @@ public class chucaoji_actionjudge : ActionNode
     }
 }
 
+/// <summary>
+/// Attacks once the walk node has set HandMan.
+/// </summary>
+[System.Serializable]
+public class chucaoji_attack : ActionNode
+{
+    protected override void OnStart()
+    {
+    }
+
+    protected override void OnStop()
+    {
+    }
+
+    protected override State OnUpdate()
+    {
+        if (context.man.HandMan == null) return State.Failure;
+        context.man.Attack();
+        return State.Success;
+    }
+}
+
 [System.Serializable]
 public class chucaoji_walktoplayer : ActionNode
 {
@@ -46,7 +68,7 @@ public class chucaoji_walktoplayer : ActionNode
         // This is a leash. Once the mower is more than MaxChaseDistance from SpawnPos the node
         // fails, and it does nothing to move the mower back.
         if (Vector2.Distance(context.man.SpawnPos, context.man.m_Transform.position) > MaxChaseDistance) return State.Failure;
-        if (GameManager.instance.Game_State == GameState.Plot) return State.Failure;
+        if (GameManager.instance.Game_State == game_state.plot) return State.Failure;
         Vector2 playerpos = new Vector2(GameManager.instance.player.m_Transform.position.x, GameManager.instance.player.m_Transform.position.y);
         Vector2 thingpos = new Vector2(context.transform.position.x, context.transform.position.y);
         float Y = MyTools.GetAbs(playerpos.y - thingpos.y);

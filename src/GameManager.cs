@@ -352,9 +352,9 @@ public class GameManager : MonoBehaviour
             Debug.Log("物体大于最大个数");
             return;
         }
-        // Pooling waits t seconds on the timer. ExecutePut skips objects already inactive, so
+        // Pooling happens when the t seconds end. ExecutePut skips objects already inactive, so
         // putting the same object twice does not enqueue it twice.
-        MyTimerAction.instance.AddTimingAction(t, null, () =>
+        MyTimerAction.instance.AddTimingAction(t, () =>
          {
              ExecutePut(go, t, action);
          });
@@ -442,7 +442,12 @@ public enum game_state
     /// <summary>
     /// 暂停
     /// </summary>
-    pause
+    pause,
+
+    /// <summary>
+    /// 剧情
+    /// </summary>
+    plot
 
 
 }

@@ -123,7 +123,7 @@ public class Player : Man //玩家角色
             Direction = Vector2.Lerp(Direction, move.ReadValue<Vector2>(), 0.03f);//按下按键后走向0，左右归0大于0，更合理，按住按键不放的情况下可以方向位移。
             // Once the key is released and the eased value has decayed below 0.06, it is forced to
             // zero so the character doesn't creep on.
-            if(!move_pressed && Direction.x <= 0.06f && Direction.y <= 0.06f) { Direction = Vector2.zero; }
+            if(!move_pressed && MyTools.GetAbs(Direction.x) <= 0.06f && MyTools.GetAbs(Direction.y) <= 0.06f) { Direction = Vector2.zero; }
             PlayerMove(moveSpeed);
             if (attacktimes <= 0) { AttackOrder = ""; }
         }

@@ -36,6 +36,14 @@ public class chucaoji : Man
             tree.Update();
         }
     }
+    /// <summary>
+    /// action_2 holds while flying: it ends on landing.
+    /// </summary>
+    protected override void land()
+    {
+        base.land();
+        action_2 = false;
+    }
     public override bool Attack(float damage = 1, AttackType attackType = AttackType.NormalAttack)
     {
         // Action stays true through the dash and for 2 s after it, and chucaoji_actionjudge keeps

@@ -19,7 +19,7 @@ public class judgeCanAction : ActionNode
 	/// </summary>
 	protected override State OnUpdate()
 	{
-		if(GameManager.instance.Game_State == GameState.Finish) return State.Failure;
+		if(GameManager.instance.Game_State == game_state.complete) return State.Failure;
 		// Fails only when the player is held, this enemy has a grab target, and the holder is
 		// another enemy.
 		if(GameManager.instance.player.Chasedman != null && context.man.HandMan != null && GameManager.instance.player.Chasedman != context.man) return State.Failure;

@@ -1,0 +1,2 @@
+public delegate void MyAction();
+public delegate bool MyBoolAction();
