@@ -67,6 +67,8 @@ public static class Program
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, time {Time.time:F2}, timeScale {Time.timeScale}, state {(manager ? manager.Game_State.ToString() : "-")}");
         foreach (Man man in UnityEngine.Object.FindObjectsOfType<Man>(true))
             Console.WriteLine($"{man.name}: at {man.m_Transform.position}, clip {Clip(man)}, Action {man.Action}, Health {man.Health}, active {man.gameObject.activeSelf}");
+        foreach (Fx fx in UnityEngine.Object.FindObjectsOfType<Fx>())
+            Console.WriteLine($"effect {fx.name} at {fx.m_Transform.position}");
         if (!manager) return;
         foreach (GameObject ui in manager.UI_Init)
             if (ui.activeSelf) Console.WriteLine($"UI {ui.name}{(ui.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text text ? " \"" + text.text + "\"" : "")}");

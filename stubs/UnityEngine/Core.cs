@@ -86,6 +86,7 @@ namespace UnityEngine
             transform = new Transform();
             transform.gameObject = this;
             components.Add(transform);
+            Host.components.Add(transform);
             Host.objects.Add(this);
         }
         public GameObject gameObject => this;

@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+public class LevelTests
+{
+    [Fact]
+    public void J1_StartingALevelWakesTheManagersAndPoolsThePrePrefabs()
+    {
+        Play.Load();
+        GameManager manager = GameManager.instance;
+        Assert.Equal(60, Application.targetFrameRate);
+        Assert.True(Play.Find<Transform>("Control").gameObject.activeSelf);
+        Assert.False(Play.Find<Transform>("ESC").gameObject.activeSelf);
+        Assert.NotNull(MyTimerAction.instance);
+        Assert.NotEmpty(MapManager.instance.JudgeIsShow);
+        foreach (GameObject star in manager.PrePrefabs)
+        {
+            Assert.False(star.activeSelf);
+            Assert.Same(manager.PoolTransform, star.transform.parent);
+        }
+        GameObject pooled = manager.GetObject_Preload_Name("star", Vector3.one, Quaternion.identity);
+        Assert.True(pooled.activeSelf);
+        Assert.Equal(Vector3.one, pooled.transform.position);
+    }
+
+    [Fact]
+    public void J3_WalkingRunningAndTheWall()
+    {
+        Play.AfterIntro();
+        Player player = Play.Player;
+        float start = player.m_Transform.position.x;
+        Play.Hold("d", 1);
+        Assert.Equal("walk", Play.Clip(player));
+        Assert.Equal(3, player.moveSpeed);
+        Assert.InRange(player.m_Transform.position.x - start, 1, 3);
+
+        Keyboard.Press("shift");
+        Keyboard.Press("a");
+        Play.Wait(1.5f);
+        Assert.Equal("run", Play.Clip(player));
+        Assert.Equal(5, player.moveSpeed);
+        Keyboard.Release("shift");
+        Keyboard.Release("a");
+        // The layer-10 wall at x = -4 (half a unit wide) stops the walk left.
+        Play.Hold("a", 4);
+        Assert.InRange(player.m_Transform.position.x, -3.6f, -3.3f);
+    }
+
+    [Fact]
+    public void J3_TheStageBoundsClampTheWalk()
+    {
+        Play.AfterIntro();
+        Play.Hold("w", 4);
+        Assert.Equal(0.25f, Play.Player.m_Transform.position.y, 3);
+    }
+
+    [Fact]
+    public void J3_ReleasingLeftGlidesAsReleasingRightDoes()
+    {
+        Play.AfterIntro();
+        Play.Hold("a", 1);
+        Play.Wait(0.2f);
+        Assert.True(Play.Player.Direction.x < -0.06f);
+        float x = Play.Player.m_Transform.position.x;
+        Play.Wait(0.2f);
+        Assert.True(Play.Player.m_Transform.position.x < x);
+    }
+}
