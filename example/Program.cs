@@ -66,7 +66,7 @@ public static class Program
         GameManager manager = GameManager.instance;
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, time {Time.time:F2}, timeScale {Time.timeScale}, state {(manager ? manager.Game_State.ToString() : "-")}");
         foreach (Man man in UnityEngine.Object.FindObjectsOfType<Man>(true))
-            Console.WriteLine($"{man.name}: at {man.m_Transform.position}, clip {Clip(man)}, Action {man.Action}, Health {man.Health}, active {man.gameObject.activeSelf}");
+            Console.WriteLine($"{man.name}: at {man.m_Transform.position}, clip {Clip(man)}, Action {man.Action}, speed {man.moveSpeed}, Health {man.Health}, active {man.gameObject.activeSelf}");
         foreach (Fx fx in UnityEngine.Object.FindObjectsOfType<Fx>())
             Console.WriteLine($"effect {fx.name} at {fx.m_Transform.position}");
         if (!manager) return;

@@ -107,7 +107,8 @@ public class Man : ObjBase
         my_rigidbody2d.gravityScale = gravityScale;
     }
     /// <summary>
-    /// Back on the ground at ReallyPos; he gets up a second later with Action off and control back.
+    /// Back on the ground at ReallyPos; he gets up half a second later with Action off and control
+    /// back.
     /// </summary>
     protected virtual void land()
     {
@@ -115,7 +116,7 @@ public class Man : ObjBase
         my_rigidbody2d.gravityScale = 0;
         my_rigidbody2d.velocity = Vector2.zero;
         m_Transform.position = new Vector3(m_Transform.position.x, ReallyPos.y, m_Transform.position.z);
-        MyTimerAction.instance.AddTimingAction(1, () =>
+        MyTimerAction.instance.AddTimingAction(0.5f, () =>
         {
             if (issky) return;
             GotoAnimtion("idle");

@@ -56,14 +56,14 @@ public class LevelTests
     }
 
     [Fact]
-    public void J3_ReleasingLeftGlidesAsReleasingRightDoes()
+    public void J3_ReleasingDownGlidesAsReleasingUpDoes()
     {
         Play.AfterIntro();
-        Play.Hold("a", 1);
+        Play.Hold("s", 1);
         Play.Wait(0.2f);
-        Assert.True(Play.Player.Direction.x < -0.06f);
-        float x = Play.Player.m_Transform.position.x;
+        Assert.True(Play.Player.Direction.y < -0.06f);
+        float y = Play.Player.m_Transform.position.y;
         Play.Wait(0.2f);
-        Assert.True(Play.Player.m_Transform.position.x < x);
+        Assert.True(Play.Player.m_Transform.position.y < y);
     }
 }
