@@ -30,7 +30,7 @@ public class Weapon : ObjBase
     }
     /// <summary>
     /// Hits each man other than the holder within attackScale of attackPos that stands within
-    /// Map_Y_Judge of the holder on y, pushing him away from the holder. True when one was hit.
+    /// Map_Y_Judge of the weapon on y, pushing him away from the holder. True when one was hit.
     /// </summary>
     public virtual bool Attack(float damage = 1, AttackType attackType = AttackType.NormalAttack)
     {
@@ -39,7 +39,7 @@ public class Weapon : ObjBase
         for (int i = 0; i < count; i++)
         {
             Man man = AroundAim[i].GetComponent<Man>();
-            if (man == null || man == Parent || MyTools.GetAbs(man.m_Transform.position.y - Parent.m_Transform.position.y) > MapManager.instance.Map_Y_Judge) continue;
+            if (man == null || man == Parent || MyTools.GetAbs(man.m_Transform.position.y - m_Transform.position.y) > MapManager.instance.Map_Y_Judge) continue;
             attackdirection = new Vector2(man.m_Transform.position.x < Parent.m_Transform.position.x ? -1 : 1, 0.5f);
             man.GetAttack(attackdirection, damage, attackType);
             hit = true;

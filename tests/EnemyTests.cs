@@ -12,7 +12,7 @@ public class EnemyTests
     {
         Play.AfterIntro();
         chucaoji mower = Play.Find<chucaoji>("chucaoji");
-        Play.Place(Play.Player, 24.5f);
+        Play.Place(Play.Player, 24.5f, 0.25f);
         float dash = 0;
         string printed = Play.Printed(() =>
         {
@@ -48,7 +48,7 @@ public class EnemyTests
         Player player = Play.Player;
         Aimman police = Play.Find<Aimman>("Aimman");
         Car car = Play.Find<Car>("Car");
-        Play.Place(player, 8);
+        Play.Place(player, 10.5f, 0.25f);
         Play.Wait(1.5f);
         Assert.True(player.CloseAllAction);
         Assert.Same(police, player.Chasedman);
@@ -137,7 +137,7 @@ public class EnemyTests
         Play.AfterIntro();
         siyecapo plant = Play.Find<siyecapo>("siyecapo");
         Transform box = Play.Find<Transform>("woodbox");
-        Play.Place(Play.Player, 29);
+        Play.Place(Play.Player, 29, 0.25f);
         foreach (string key in new[] { "k", "k", "j" })
         {
             Play.Tap(key);
@@ -147,6 +147,6 @@ public class EnemyTests
         Play.Wait(0.8f);
         Assert.Equal("growup", Play.Clip(plant));
         Assert.Equal(new Vector2(1.87f, -2.25f), Play.Find<PolygonCollider2D>("siyecapo_area").offset);
-        Assert.Equal(9, box.position.y, 2);
+        Assert.Equal(11, box.position.y, 2);
     }
 }
