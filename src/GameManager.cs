@@ -86,6 +86,7 @@ public class GameManager : MonoBehaviour
                 case game_state.complete:
 
                     UI_All["GamePass"].SetActive(true);
+                    GamePass = true;
                     // The best score is the lowest time; when nothing is saved the default is
                     // 100000, so the first completion almost always saves.
                     float TempScore = ES3.Load<float>("Score", 100000);
