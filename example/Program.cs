@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -47,12 +48,23 @@ public static class Program
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] values = new object[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
-                    values[i] = i + 2 < words.Length ? Convert.ChangeType(words[i + 2], parameters[i].ParameterType) : parameters[i].DefaultValue;
+                    values[i] = i + 2 < words.Length || !parameters[i].HasDefaultValue ? Arg(i + 2 < words.Length ? words[i + 2] : "", parameters[i].ParameterType) : parameters[i].DefaultValue;
                 Console.WriteLine($"= {method.Invoke(GameManager.instance, values)}");
                 break;
             case "show": Show(); break;
             default: Console.WriteLine($"unknown command: {words[0]}"); break;
         }
+    }
+
+    /// <summary>An argument: a number or text, a vector as x,y,z, a rotation (identity) or an object by name.</summary>
+    static object Arg(string word, Type type)
+    {
+        if (type == typeof(Quaternion)) return Quaternion.identity;
+        if (type == typeof(GameObject))
+            return Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(true), t => t.name == word).OrderBy(t => !t.gameObject.activeSelf).First().gameObject;
+        if (type != typeof(Vector3)) return Convert.ChangeType(word, type);
+        float[] xyz = Array.ConvertAll(word.Split(','), float.Parse);
+        return new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0);
     }
 
     static string Clip(Component man)
@@ -70,6 +82,7 @@ public static class Program
         foreach (Fx fx in UnityEngine.Object.FindObjectsOfType<Fx>())
             Console.WriteLine($"effect {fx.name} at {fx.m_Transform.position}");
         if (!manager) return;
+        Console.WriteLine($"pool: {string.Join(", ", Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(true), t => t.parent == manager.PoolTransform).Select(t => t.name + (t.gameObject.activeSelf ? " (out)" : " (in)")))}");
         foreach (GameObject ui in manager.UI_Init)
             if (ui.activeSelf) Console.WriteLine($"UI {ui.name}{(ui.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text text ? " \"" + text.text + "\"" : "")}");
     }

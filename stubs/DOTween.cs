@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void DOSetter<T>(T value);
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Unset, Linear, OutQuad }
 
     public class Tween
     {
@@ -34,7 +34,7 @@ namespace DG.Tweening
         {
             elapsed += deltaTime;
             float k = duration <= 0 ? 1 : Mathf.Clamp01(elapsed / duration);
-            apply(ease switch { Ease.Linear => k, Ease.InQuad => k * k, Ease.InOutQuad => k < 0.5f ? 2 * k * k : 1 - 2 * (1 - k) * (1 - k), _ => 1 - (1 - k) * (1 - k) });
+            apply(ease == Ease.Linear ? k : 1 - (1 - k) * (1 - k));
             onUpdate?.Invoke();
             if (k < 1 || !active) return;
             active = false;

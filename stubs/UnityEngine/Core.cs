@@ -13,6 +13,7 @@ namespace UnityEngine
         string objectName;
         internal bool destroyed;
         public virtual string name { get => objectName; set => objectName = value; }
+        public override string ToString() => $"{name} ({GetType().Name})";
         /// <summary>False once destroyed, as Unity's `if (obj)`.</summary>
         public static implicit operator bool(Object o) => o is not null && !o.destroyed;
         public static void Destroy(Object obj, float t = 0) { Host.Destroy(obj, t); }
