@@ -137,7 +137,7 @@ public class EnemyTests
         Play.AfterIntro();
         siyecapo plant = Play.Find<siyecapo>("siyecapo");
         Transform box = Play.Find<Transform>("woodbox");
-        Play.Place(Play.Player, 29, 0.25f);
+        Play.Place(Play.Player, 19, 0.25f);
         foreach (string key in new[] { "k", "k", "j" })
         {
             Play.Tap(key);
