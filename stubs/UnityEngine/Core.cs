@@ -88,7 +88,6 @@ namespace UnityEngine
             transform.gameObject = this;
             components.Add(transform);
             Host.components.Add(transform);
-            Host.objects.Add(this);
         }
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
@@ -115,10 +114,11 @@ namespace UnityEngine
             if (wake && activeInHierarchy) Host.Wake(c);
             return c;
         }
-        /// <summary>Calls the method on every MonoBehaviour of this object, as animation events do.</summary>
-        public void SendMessage(string methodName)
+        /// <summary>Calls the method on every MonoBehaviour of this object, as animation events and
+        /// trigger messages do.</summary>
+        public void SendMessage(string methodName, params object[] args)
         {
-            foreach (Component c in components.ToArray()) Host.Send(c, methodName);
+            foreach (Component c in components.ToArray()) Host.Send(c, methodName, args);
         }
     }
 
@@ -174,6 +174,7 @@ namespace UnityEngine
         public Transform parent { get => parentField; set => SetParent(value); }
         public void SetParent(Transform p)
         {
+            bool wasActive = gameObject.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             parentField?.children.Remove(this);
@@ -183,7 +184,7 @@ namespace UnityEngine
             rotation = rot;
             Vector3 ps = p == null ? Vector3.one : p.lossyScale;
             localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
-            if (gameObject.activeInHierarchy) Host.Activate(gameObject);
+            if (!wasActive && gameObject.activeInHierarchy) Host.Activate(gameObject);
         }
         public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
         public void Translate(Vector3 translation) { position += rotation * translation; }

@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Component> components = new List<Component>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
@@ -54,8 +53,7 @@ namespace UnityEngine
             string name = pendingScene;
             pendingScene = null;
             if (!scenes.TryGetValue(name, out Action builder)) { Console.WriteLine($"[scene] '{name}' couldn't be loaded"); return; }
-            foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-            objects = new List<GameObject>();
+            foreach (Component c in components) c.destroyed = c.gameObject.destroyed = true;
             components = new List<Component>();
             touching = new HashSet<(Collider2D, Collider2D)>();
             destroyQueue.Clear();
@@ -122,29 +120,26 @@ namespace UnityEngine
             foreach (Component comp in go.components) comp.destroyed = true;
             foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
             go.transform.parent?.children.Remove(go.transform);
-            objects.Remove(go);
         }
 
         static void Triggers()
         {
-            List<Collider2D> colliders = Live<Collider2D>().FindAll(c => c.enabled && c.Body() is var b && (b == null || b.simulated));
+            // Each enabled collider with whether it has a body; one with a stopped body takes no part.
+            List<(Collider2D collider, bool body)> colliders = new List<(Collider2D, bool)>();
+            foreach (Collider2D c in Live<Collider2D>())
+                if (c.enabled && c.Body() is var b && (b == null || b.simulated)) colliders.Add((c, b != null));
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && (a.Body() != null || b.Body() != null) && a.gameObject != b.gameObject && a.Overlaps(b)) now.Add((a, b));
+                    Collider2D a = colliders[i].collider, b = colliders[j].collider;
+                    if ((a.isTrigger || b.isTrigger) && (colliders[i].body || colliders[j].body) && a.gameObject != b.gameObject && a.Overlaps(b)) now.Add((a, b));
                 }
             foreach ((Collider2D a, Collider2D b) in now)
-                if (!touching.Contains((a, b))) { SendAll(a, "OnTriggerEnter2D", b); SendAll(b, "OnTriggerEnter2D", a); }
+                if (!touching.Contains((a, b))) { a.gameObject.SendMessage("OnTriggerEnter2D", b); b.gameObject.SendMessage("OnTriggerEnter2D", a); }
             foreach ((Collider2D a, Collider2D b) in touching)
-                if (!now.Contains((a, b))) { SendAll(a, "OnTriggerExit2D", b); SendAll(b, "OnTriggerExit2D", a); }
+                if (!now.Contains((a, b))) { a.gameObject.SendMessage("OnTriggerExit2D", b); b.gameObject.SendMessage("OnTriggerExit2D", a); }
             touching = now;
-        }
-
-        static void SendAll(Collider2D self, string method, Collider2D other)
-        {
-            foreach (Component c in self.gameObject.components.ToArray()) Send(c, method, other);
         }
     }
 }
