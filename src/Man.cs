@@ -38,21 +38,11 @@ public class Man : ObjBase
     public Dictionary<string, string> AllGesturename = new Dictionary<string, string>();
     public Dictionary<string, MyBoolAction> AppendAction = new Dictionary<string, MyBoolAction>();
     public List<TimeAction> myRunningTimeAction = new List<TimeAction>();
-    bool action;
-    bool closeallaction;
     bool walking;
     float gravityScale;
     Vector3 lastpos;
-    public virtual bool Action
-    {
-        get { return action; }
-        set { action = value; }
-    }
-    public virtual bool CloseAllAction
-    {
-        get { return closeallaction; }
-        set { closeallaction = value; }
-    }
+    public virtual bool Action { get; set; }
+    public virtual bool CloseAllAction { get; set; }
     public bool SetCanControl
     {
         set { cancontrol = value; }

@@ -138,11 +138,7 @@ public class EnemyTests
         siyecapo plant = Play.Find<siyecapo>("siyecapo");
         Transform box = Play.Find<Transform>("woodbox");
         Play.Place(Play.Player, 19, 0.25f);
-        foreach (string key in new[] { "k", "k", "j" })
-        {
-            Play.Tap(key);
-            Play.Wait(0.25f);
-        }
+        Play.Combo("kkj", 0.25f);
         Assert.Equal("mucus", Play.Clip(Play.Player));
         Play.Wait(0.8f);
         Assert.Equal("growup", Play.Clip(plant));

@@ -34,33 +34,24 @@ public class FightTests
         Assert.Equal(1, mower.Health);
     }
 
-    static void Combo(string keys)
-    {
-        foreach (char key in keys)
-        {
-            Play.Tap(key.ToString());
-            Play.Wait(0.2f);
-        }
-    }
-
     [Fact]
     public void J5_CombosPlayTheirClipsAndTheirEffectsGoBackToThePool()
     {
         Play.AfterIntro();
         Player player = Play.Player;
-        Combo("jjk");
+        Play.Combo("jjk");
         Assert.Equal("belch", Play.Clip(player));
         Pop pop = Play.Find<Pop>("Pop(Clone)");
         Assert.True(pop.gameObject.activeSelf);
         Play.Wait(1);
         Assert.False(pop.gameObject.activeSelf);
 
-        Combo("kkj");
+        Play.Combo("kkj");
         Assert.Equal("mucus", Play.Clip(player));
         Assert.True(Play.Find<lovefx>("lovefx(Clone)").gameObject.activeSelf);
         Play.Wait(1);
 
-        Combo("jkj");
+        Play.Combo("jkj");
         Assert.Equal("rainbow", Play.Clip(player));
         Play.Wait(0.1f);
         rainbowloop loop = Play.Find<rainbowloop>("rainbowloop(Clone)");
@@ -68,7 +59,7 @@ public class FightTests
         Play.Wait(1);
         Assert.False(loop.gameObject.activeSelf);
 
-        Combo("kjk");
+        Play.Combo("kjk");
         Assert.Equal("food", Play.Clip(player));
         Play.Wait(0.4f);
         foodfx food = Play.Find<foodfx>("foodfx(Clone)");

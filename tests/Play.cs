@@ -43,6 +43,16 @@ static class Play
         Keyboard.Release(key);
     }
 
+    /// <summary>Taps the keys in turn, the given seconds apart.</summary>
+    public static void Combo(string keys, float gap = 0.2f)
+    {
+        foreach (char key in keys)
+        {
+            Tap(key.ToString());
+            Wait(gap);
+        }
+    }
+
     public static void Hold(string key, float seconds)
     {
         Keyboard.Press(key);
