@@ -116,6 +116,8 @@ public class Player : Man //玩家角色
         if (!GameManager.instance || GameManager.instance.Game_State != game_state.run) return;
         if (CloseAllAction) return;
         base.Update();
+        attackorderCDtime -= Time.deltaTime;
+        if (attackorderCDtime <= 0) { attackOrder = ""; }
         if (!Action)
         {            
             // Each frame moves the direction 3% of the way toward the stick value, so starting,

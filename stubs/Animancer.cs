@@ -1,14 +1,15 @@
 // Stand-in for Animancer: NamedAnimancerComponent with layers of states, one state per
 // ClipTransition. A state advances while the component is enabled, fires its AnimancerEvents at
-// their normalized times, its clip's events by method name, OnEnd once at the end, and the
-// ExitEvent callbacks when the layer leaves it. Nothing is drawn.
+// their normalized times, its clip's events by method name, OnEnd on every frame from the end on
+// while it stays the layer's current state, and the ExitEvent callbacks when the layer leaves it.
+// Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Animancer
 {
-    public enum FadeMode { FixedSpeed, FixedDuration, FromStart, NormalizedSpeed, NormalizedDuration, NormalizedFromStart }
+    public enum FadeMode { FixedSpeed, FromStart }
 
     [Serializable]
     public class ClipTransition
@@ -64,7 +65,7 @@ namespace Animancer
             if (!states.TryGetValue(transition, out AnimancerState state)) states[transition] = state = new AnimancerState(transition);
             if (CurrentState != state) Leave();
             CurrentState = state;
-            if (mode == FadeMode.FromStart || mode == FadeMode.NormalizedFromStart || state.NormalizedTime >= 1) state.Time = -1e-4f;
+            if (mode == FadeMode.FromStart || state.NormalizedTime >= 1) state.Time = -1e-4f;
             state.plays++;
             Console.WriteLine($"[clip] {owner.name}: {transition.Name}");
             return state;
@@ -87,7 +88,8 @@ namespace Animancer
         internal void Advance(float deltaTime)
         {
             AnimancerState state = CurrentState;
-            if (state == null || state.NormalizedTime >= 1) return;
+            if (state == null) return;
+            if (state.NormalizedTime >= 1) { state.Events.OnEnd?.Invoke(); return; }
             float from = state.NormalizedTime;
             state.Time += deltaTime;
             float to = state.NormalizedTime;

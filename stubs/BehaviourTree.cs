@@ -9,13 +9,12 @@ namespace TheKiwiCoder
     public abstract class Node : ScriptableObject
     {
         public enum State { Running, Failure, Success }
-        public State state = State.Running;
         public bool started;
 
         public State Update()
         {
             if (!started) { OnStart(); started = true; }
-            state = OnUpdate();
+            State state = OnUpdate();
             if (state != State.Running) { OnStop(); started = false; }
             return state;
         }
@@ -57,8 +56,7 @@ namespace TheKiwiCoder
     public class BehaviourTree : ScriptableObject
     {
         public Node rootNode;
-        public Node.State treeState = Node.State.Running;
-        public Node.State Update() => treeState = rootNode.Update();
+        public Node.State Update() => rootNode.Update();
         public BehaviourTree Clone()
         {
             BehaviourTree tree = (BehaviourTree)MemberwiseClone();

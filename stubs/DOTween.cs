@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void DOSetter<T>(T value);
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutQuad }
+    public enum Ease { Linear, OutQuad }
 
     public class Tween
     {
@@ -62,7 +62,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>Killing a missing or finished tween does nothing.</summary>
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
             if (t == null || !t.active) return;
             t.active = false;

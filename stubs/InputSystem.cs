@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     public class InputAction : IDisposable
     {

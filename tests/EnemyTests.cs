@@ -16,9 +16,9 @@ public class EnemyTests
         float dash = 0;
         string printed = Play.Printed(() =>
         {
-            while (!mower.Action) Play.Wait(Host.FrameTime);
+            Play.Until(() => mower.Action, 2);
             dash = Time.time;
-            while (mower.Action) Play.Wait(Host.FrameTime);
+            Play.Until(() => !mower.Action, 3);
         });
         Assert.Equal(1, Count(printed, "[sound] 割草机 on chucaoji"));
         Assert.Equal(1, Count(printed, "[sound] pounch"));
@@ -57,7 +57,7 @@ public class EnemyTests
         float carried = 0;
         string printed = Play.Printed(() =>
         {
-            while (Play.Clip(police) != "shake") Play.Wait(Host.FrameTime);
+            Play.Until(() => Play.Clip(police) == "shake", 4);
             carried = police.m_Transform.position.x;
             Play.Wait(1.5f);
         });

@@ -39,12 +39,17 @@ public class FightTests
     {
         Play.AfterIntro();
         Player player = Play.Player;
+        Aimman police = Play.Find<Aimman>("Aimman");
+        Play.Place(police, player.m_Transform.position.x + 1);
         Play.Combo("jjk");
         Assert.Equal("belch", Play.Clip(player));
         Pop pop = Play.Find<Pop>("Pop(Clone)");
         Assert.True(pop.gameObject.activeSelf);
         Play.Wait(1);
         Assert.False(pop.gameObject.activeSelf);
+        // The belch is a HappyAttack.
+        Assert.Equal("happy", Play.Clip(police));
+        Play.Place(police, 12, 0.25f);
 
         Play.Combo("kkj");
         Assert.Equal("mucus", Play.Clip(player));
@@ -66,6 +71,13 @@ public class FightTests
         Vector3 start = food.m_Transform.position;
         Play.Wait(0.3f);
         Assert.True(food.m_Transform.position.x > start.x);
+
+        // A landed hit keeps the keys 0.7 s only: later, k, k, j is mucus again.
+        Play.Wait(0.5f);
+        Play.Place(player, 19, 0.25f);
+        Play.Combo("j", 1.5f);
+        Play.Combo("kkj");
+        Assert.Equal("mucus", Play.Clip(player));
     }
 
     [Fact]
@@ -73,20 +85,38 @@ public class FightTests
     {
         Play.AfterIntro();
         Player player = Play.Player;
+        chucaoji mower = Play.Find<chucaoji>("chucaoji");
+        mower.Health = 10;
+        Play.Place(mower, player.m_Transform.position.x + 1);
+        // Standing still, the belly dash keeps the mower in reach: it lands five hits at most.
+        Keyboard.Press("shift");
+        Play.Combo("j", 1.6f);
+        Assert.Equal(5, mower.Health);
+        // A second dash while the first one's clip is still current ends at once.
+        Play.Combo("j");
+        Keyboard.Release("shift");
+        float x = player.m_Transform.position.x;
+        Play.Hold("d", 1);
+        Assert.True(player.m_Transform.position.x > x + 1);
+
+        Aimman police = Play.Find<Aimman>("Aimman");
         Keyboard.Press("shift");
         Keyboard.Press("d");
         Play.Wait(0.5f);
-        float x = player.m_Transform.position.x;
-        Play.Tap("j");
-        Assert.Equal("bellyattack", Play.Clip(player));
-        Play.Wait(0.8f);
-        Assert.InRange(player.m_Transform.position.x - x, 6, 10);
-        // The clip has ended: the next dash waits 0.6 s.
-        Play.Tap("k");
-        Assert.NotEqual("shovel", Play.Clip(player));
-        Play.Wait(0.7f);
+        x = player.m_Transform.position.x;
+        Play.Place(police, x + 2);
         Play.Tap("k");
         Assert.Equal("shovel", Play.Clip(player));
+        Play.Wait(0.3f);
+        Assert.Equal("getattackfly", Play.Clip(police));
+        Play.Wait(0.5f);
+        Assert.InRange(player.m_Transform.position.x - x, 6, 10);
+        // The clip has ended: the next dash waits 0.6 s.
+        Play.Tap("j");
+        Assert.NotEqual("bellyattack", Play.Clip(player));
+        Play.Wait(0.7f);
+        Play.Tap("j");
+        Assert.Equal("bellyattack", Play.Clip(player));
         Keyboard.Release("d");
         Keyboard.Release("shift");
     }

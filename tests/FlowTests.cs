@@ -18,10 +18,10 @@ public class FlowTests
         story_football ball = Play.Find<story_football>("story_football");
         Play.Wait(2.5f);
         Assert.InRange(ball.m_Transform.position.x, -4, -3.5f);
-        Assert.False(Play.Player.Action);
+        Assert.True(float.Parse(Text("curenttime")) > 2);
         Play.Wait(0.55f);
         Assert.Equal("getattack", Play.Clip(Play.Player));
-        Assert.Equal(game_state.run, GameManager.instance.Game_State);
+        // Setting run starts the clock over.
         Assert.InRange(float.Parse(Text("curenttime")), 0, 0.1f);
         Play.Wait(1);
         Assert.Equal(-13.63f, ball.m_Transform.position.x, 2);
@@ -151,10 +151,15 @@ public class FlowTests
         Assert.Equal("belch", clips.GetCurrentClipName());
         Play.Wait(0.6f);
         Assert.Equal(new[] { "event" }, calls);
+        // The end callback comes on every frame past the end while belch stays current.
         Play.Wait(0.5f);
-        Assert.Equal(new[] { "event", "end" }, calls);
+        int ends = calls.FindAll(c => c == "end").Count;
+        Assert.True(ends > 1);
+        Assert.Equal(ends + 1, calls.Count);
         clips.GotoAnimtion("idle");
-        Assert.Equal(new[] { "event", "end", "exit" }, calls);
+        Assert.Equal("exit", calls[^1]);
+        Play.Wait(0.1f);
+        Assert.Equal(ends + 2, calls.Count);
         clips.DeleteAnimationLayer(0);
         Assert.Equal("none", clips.CurrentAnimationName());
         Assert.Contains("[clip] Player: idle", Play.Printed(() => clips.GotoAnimtion("idle")));

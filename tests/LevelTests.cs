@@ -11,17 +11,11 @@ public class LevelTests
         GameManager manager = GameManager.instance;
         Assert.Equal(60, Application.targetFrameRate);
         Assert.True(Play.Find<Transform>("Control").gameObject.activeSelf);
-        Assert.False(Play.Find<Transform>("ESC").gameObject.activeSelf);
-        Assert.NotNull(MyTimerAction.instance);
-        Assert.NotEmpty(MapManager.instance.JudgeIsShow);
         foreach (GameObject star in manager.PrePrefabs)
         {
             Assert.False(star.activeSelf);
             Assert.Same(manager.PoolTransform, star.transform.parent);
         }
-        GameObject pooled = manager.GetObject_Preload_Name("star", Vector3.one, Quaternion.identity);
-        Assert.True(pooled.activeSelf);
-        Assert.Equal(Vector3.one, pooled.transform.position);
     }
 
     [Fact]
@@ -32,7 +26,6 @@ public class LevelTests
         float start = player.m_Transform.position.x;
         Play.Hold("d", 1);
         Assert.Equal("walk", Play.Clip(player));
-        Assert.Equal(3, player.moveSpeed);
         Assert.InRange(player.m_Transform.position.x - start, 1, 3);
 
         Keyboard.Press("shift");

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 // The engine stand-in is static: the tests run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +36,16 @@ static class Play
     public static void Wait(float seconds)
     {
         for (int i = (int)Math.Round(seconds / Host.FrameTime); i > 0; i--) Host.Step();
+    }
+
+    /// <summary>Plays frames until the condition holds; fails past the given seconds.</summary>
+    public static void Until(Func<bool> done, float seconds)
+    {
+        for (int i = (int)Math.Round(seconds / Host.FrameTime); !done(); i--)
+        {
+            Assert.True(i > 0, $"still waiting after {seconds} s");
+            Host.Step();
+        }
     }
 
     public static void Tap(string key)

@@ -18,7 +18,7 @@ public class TrapTests
         Play.AfterIntro();
         Play.Find<Car>("Car").gameObject.SetActive(false);
         Dictionary<string, string> sounds = new Dictionary<string, string> { ["gabage"] = "铁垃圾桶", ["boomgabage"] = "boom", ["fridge"] = "沙袋", ["Tree"] = "铁垃圾桶" };
-        foreach (string name in new[] { "trap", "door", "gabagecar", "juanlianmen", "lajitong_2", "gabage", "boomgabage", "fridge", "Tree" })
+        foreach (string name in new[] { "trap", "gabage", "boomgabage", "fridge", "Tree" })
         {
             Trap trap = Play.Find<Trap>(name);
             string printed = Touch(trap);

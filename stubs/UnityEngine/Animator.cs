@@ -17,11 +17,10 @@ namespace UnityEngine
     {
         public float length;
         public List<AnimationEvent> events = new List<AnimationEvent>();
-        public AnimationClip(string name, float length, params AnimationEvent[] events)
+        public AnimationClip(string name, float length)
         {
             this.name = name;
             this.length = length;
-            this.events.AddRange(events);
         }
         /// <summary>Fires the events whose time lies in (from, to].</summary>
         internal void Fire(GameObject target, float from, float to)
@@ -36,7 +35,6 @@ namespace UnityEngine
         public List<AnimationClip> clips = new List<AnimationClip>();
         AnimationClip current;
         float time;
-        public string CurrentState => current?.name;
         /// <summary>Without a normalized time, playing the state already playing changes nothing.</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
