@@ -39,6 +39,7 @@ public class Baton : Weapon
             }
             else
             {
+                AroundAim[0] = null;
                 return false;
             }
             return true;

@@ -239,6 +239,7 @@ public class GameManager : MonoBehaviour
     public void UIFUNCTION_GotoMenu()
     {
         MyTimerAction.instance.ClearAllTimeAction();
+        playerinput.Dispose();
         SceneManager.LoadScene("Menu");
     }
     /// <summary>
@@ -280,6 +281,7 @@ public class GameManager : MonoBehaviour
     {
         UI_Pause_Prefab.gameObject.SetActive(false);
         Time.timeScale = 1;
+        Pause = false;
     }
     //暂停菜单的开关
     public void UIFUNCTION_Pause()

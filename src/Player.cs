@@ -368,17 +368,17 @@ public class Player : Man //玩家角色
 
     private void PlayerMove(float move_speed)//移动
     {
-        Vector2 movedirectionjudge = JudgeBuild();
-        // Both axes blocked means the player is stuck inside an obstacle. The knock to the left
-        // pushes it out.
-        if (movedirectionjudge == Vector2.zero) { GetAttack(Vector2.left); return; } //卡在物体中要被弹出
+        Vector2 movedirectionjudge = JudgeBuild(Direction);
+        // Both axes blocked toward the move and away from it means the player is stuck inside an
+        // obstacle, not in a corner. The knock to the left pushes it out.
+        if (movedirectionjudge == Vector2.zero && JudgeBuild(-Direction) == Vector2.zero) { GetAttack(Vector2.left); return; } //卡在物体中要被弹出
         Vector3 playerpos = m_Transform.position + (Vector3)(new Vector2(movedirectionjudge.x * Direction.x, movedirectionjudge.y * Direction.y)* Time.deltaTime * move_speed);
         // Stage bounds: x from -8.42 to 1000, y from -4.9 to 0.25. A step to y = 0.4 lands at
         // 0.25.
         Vector3 clamp_playerpos = new Vector3(Mathf.Clamp(playerpos.x, -8.42f,1000), Mathf.Clamp(playerpos.y, -4.9f,0.25f) , playerpos.z);
         m_Transform.position = clamp_playerpos;
     }
-    Vector2 JudgeBuild()
+    Vector2 JudgeBuild(Vector2 direction)
     {
         // Three parallel rays per side, offset by -0.1, 0 and 0.1. An axis is zeroed only when a
         // ray hits on the side the player is moving toward, so moving away from a wall is still
@@ -387,19 +387,19 @@ public class Player : Man //玩家角色
         float buildjudgevalue = 0.1f;
         for (int i = -1; i < 2; i++)
         {
-            if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.right * i * buildjudgevalue, Vector2.up * buildjudgevalue, Vector2.up * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && Direction.y > 0) { BuildDirection.y = 0; }//上           
+            if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.right * i * buildjudgevalue, Vector2.up * buildjudgevalue, Vector2.up * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && direction.y > 0) { BuildDirection.y = 0; }//上           
         }
 
 
         for (int i = -1; i < 2; i++)
         {
-            if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.right * i * buildjudgevalue, Vector2.down * buildjudgevalue, Vector2.down * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && Direction.y < 0) { BuildDirection.y = 0; }//下
+            if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.right * i * buildjudgevalue, Vector2.down * buildjudgevalue, Vector2.down * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && direction.y < 0) { BuildDirection.y = 0; }//下
         }
         for (int i = -1; i < 2; i++)
         {
-            if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.up * i * buildjudgevalue, Vector2.left * buildjudgevalue, Vector2.left * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && Direction.x < 0) { BuildDirection.x = 0; }//左
+            if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.up * i * buildjudgevalue, Vector2.left * buildjudgevalue, Vector2.left * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && direction.x < 0) { BuildDirection.x = 0; }//左
         }
-        for(int i = -1; i<2; i++) { if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.up*i*buildjudgevalue, Vector2.right * buildjudgevalue, Vector2.right * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && Direction.x > 0) { BuildDirection.x = 0; } }//右
+        for(int i = -1; i<2; i++) { if (MyTools.CreateOffsetRaycast2D((Vector2)m_Transform.position + Vector2.up*i*buildjudgevalue, Vector2.right * buildjudgevalue, Vector2.right * buildjudgevalue, buildjudgevalue, 1024, -16776961, 16711935).collider != null && direction.x > 0) { BuildDirection.x = 0; } }//右
         
         return BuildDirection;
     }

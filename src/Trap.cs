@@ -83,7 +83,7 @@ public class Trap : ObjBase
 
     protected virtual void OnDrawGizmosSelected()
     {
-        if (animator)
+        if (!animator)
         {
             animator = GetComponent<Animator>();
         }

@@ -38,8 +38,8 @@ public class aimfootball : Trap
                 m_Transform.position += playerdirection*Time.deltaTime*30;
                 m_Transform.Rotate(0,0, Time.deltaTime * 360);
                 // A hit needs both the radius and a y gap under Map_Y_Judge, so a player on
-                // another lane is not struck.
-                if(distance<=this.attackrandius && MyTools.GetAbs(m_Transform.position.y - GameManager.instance.player.m_Transform.position.y)<MapManager.instance.Map_Y_Judge)
+                // another lane is not struck; once the ball bounces off, it hits no more.
+                if(!bounce && distance<=this.attackrandius && MyTools.GetAbs(m_Transform.position.y - GameManager.instance.player.m_Transform.position.y)<MapManager.instance.Map_Y_Judge)
                 {
                     GameManager.instance.player.GetAttack(Vector2.left+Vector2.up*0.5f,0,AttackType.NormalAttack);
                     Bounce();
@@ -52,6 +52,7 @@ public class aimfootball : Trap
     {
         if(!bounce)
         {
+        bounce = true;
       // Flies 10 left and 10 up over 1 s, then resets 5 s later.
       m_Transform.DOMove(m_Transform.position + Vector3.left * 10 + Vector3.up*10,1).SetEase(Ease.Linear).OnComplete(
             () =>

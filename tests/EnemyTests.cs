@@ -126,6 +126,9 @@ public class EnemyTests
         Play.Place(Play.Player, 40);
         Play.Place(police, 39.4f, -2.45f);
         Assert.False(baton.Attack(1));
+        // The miss leaves nothing behind for a swing that reaches no one.
+        Play.Place(police, 30);
+        Assert.False(baton.Attack(1));
         Play.Place(police, 39.4f);
         Assert.True(baton.Attack(1));
         Assert.Equal("getattack", Play.Clip(Play.Player));

@@ -68,6 +68,10 @@ public class FlowTests
         GameManager.instance.UIFUNCTION_Continue();
         Assert.Equal(1, Time.timeScale);
         Assert.False(Shown("ESC"));
+        // After Continue a hit stop ends as it does unpaused.
+        GameManager.instance.Lagframe(0.2f, 0.1f);
+        Play.Wait(2.5f);
+        Assert.Equal(1, Time.timeScale);
         Play.Place(Play.Player, 103.5f);
         Play.Wait(0.1f);
         Play.Tap("escape");
@@ -87,6 +91,10 @@ public class FlowTests
         GameManager.instance.UIFUNCTION_GameOver();
         Assert.True(Shown("GameOver"));
         Assert.Contains("[scene] Menu", Play.Printed(() => { GameManager.instance.UIFUNCTION_GotoMenu(); Host.Step(); }));
+        // Escape reaches the menu's manager alone.
+        Play.Tap("escape");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Shown("ESC"));
         Assert.Contains("[scene] Level_1", Play.Printed(() => { GameManager.instance.UIFUNCTION_LoadLevel("Level_1"); Host.Step(); }));
         Assert.Contains("[url] https://space.bilibili.com/00000000", Play.Printed(() => GameManager.instance.UIFUNCTION_GotoPelbevexSpace()));
         GameManager.instance.UIFUNCTION_QuitGame();

@@ -38,6 +38,16 @@ public class LevelTests
         // The layer-10 wall at x = -4 (half a unit wide) stops the walk left.
         Play.Hold("a", 4);
         Assert.InRange(player.m_Transform.position.x, -3.6f, -3.3f);
+        // Walking up and left into the corner of the wall and a ledge above it only stops the walk.
+        new GameObject("ledge") { layer = 10 }.AddComponent<BoxCollider2D>().transform.position = new Vector3(-3, -1);
+        Play.Place(player, -3, -2.2f);
+        Keyboard.Press("a");
+        Keyboard.Press("w");
+        string printed = Play.Printed(() => Play.Wait(2));
+        Keyboard.Release("a");
+        Keyboard.Release("w");
+        Assert.DoesNotContain("pounch", printed);
+        Assert.InRange(player.m_Transform.position.x, -3.4f, -3.2f);
     }
 
     [Fact]

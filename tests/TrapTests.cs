@@ -103,7 +103,7 @@ public class TrapTests
         Assert.InRange(wheel.position.x, 72, 80);
 
         aimfootball football = Play.Find<aimfootball>("aimfootball");
-        Assert.Contains("[sound] pounch", Touch(football, 0.5f));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Touch(football, 0.5f), "pounch"));
         Play.Wait(1);
         Assert.NotEqual(86, football.m_Transform.position.x, 2);
         // It is reset 5 s after its bounce.
