@@ -8,7 +8,7 @@ public class EnemyTests
     static int Count(string printed, string what) => Regex.Matches(printed, Regex.Escape(what)).Count;
 
     [Fact]
-    public void J8_TheMowerWalksUpDashesHitsOnceAndWaits()
+    public void TheMowerWalksUpDashesHitsOnceAndWaits()
     {
         Play.AfterIntro();
         chucaoji mower = Play.Find<chucaoji>("chucaoji");
@@ -26,7 +26,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J8_TheMowerReactsToHitsAndDiesWhenItsHealthIsGone()
+    public void TheMowerReactsToHitsAndDiesWhenItsHealthIsGone()
     {
         Play.AfterIntro();
         chucaoji mower = Play.Find<chucaoji>("chucaoji");
@@ -42,7 +42,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J9_ThePoliceGrabsCarriesAndThrowsThePlayerWhileItsCarDrives()
+    public void ThePoliceGrabsCarriesAndThrowsThePlayerWhileItsCarDrives()
     {
         Play.AfterIntro();
         Player player = Play.Player;
@@ -72,7 +72,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J9_OnlyOneEnemyActsOnAHeldPlayer()
+    public void OnlyOneEnemyActsOnAHeldPlayer()
     {
         Play.AfterIntro();
         chucaoji mower = Play.Find<chucaoji>("chucaoji");
@@ -87,7 +87,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J9_ThePoliceReactsToEachAttackType()
+    public void ThePoliceReactsToEachAttackType()
     {
         Play.AfterIntro();
         Aimman police = Play.Find<Aimman>("Aimman");
@@ -118,7 +118,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J9_TheBatonHitsThePlayerOnlyOnHisRow()
+    public void TheBatonHitsThePlayerOnlyOnHisRow()
     {
         Play.AfterIntro();
         Aimman police = Play.Find<Aimman>("Aimman");
@@ -135,7 +135,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void J10_ALoveAttackGrowsThePlantAndLiftsTheWoodBox()
+    public void ALoveAttackGrowsThePlantAndLiftsTheWoodBox()
     {
         Play.AfterIntro();
         siyecapo plant = Play.Find<siyecapo>("siyecapo");

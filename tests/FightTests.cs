@@ -5,7 +5,7 @@ using Xunit;
 public class FightTests
 {
     [Fact]
-    public void J4_HandAndFootTakeTurnsAndHitOncePerSwing()
+    public void HandAndFootTakeTurnsAndHitOncePerSwing()
     {
         Play.AfterIntro();
         chucaoji mower = Play.Find<chucaoji>("chucaoji");
@@ -35,7 +35,7 @@ public class FightTests
     }
 
     [Fact]
-    public void J5_CombosPlayTheirClipsAndTheirEffectsGoBackToThePool()
+    public void CombosPlayTheirClipsAndTheirEffectsGoBackToThePool()
     {
         Play.AfterIntro();
         Player player = Play.Player;
@@ -81,7 +81,7 @@ public class FightTests
     }
 
     [Fact]
-    public void J6_DashesWhileRunningWithACooldown()
+    public void DashesWhileRunningWithACooldown()
     {
         Play.AfterIntro();
         Player player = Play.Player;
@@ -122,7 +122,7 @@ public class FightTests
     }
 
     [Fact]
-    public void J7_AHitKnocksThePlayerDownAndHeGetsUp()
+    public void AHitKnocksThePlayerDownAndHeGetsUp()
     {
         Play.AfterIntro();
         Player player = Play.Player;

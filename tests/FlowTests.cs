@@ -12,7 +12,7 @@ public class FlowTests
     static bool Shown(string name) => Play.Find<Transform>(name).gameObject.activeSelf;
 
     [Fact]
-    public void J2_TheIntroBallKnocksThePlayerAndTheClockStarts()
+    public void TheIntroBallKnocksThePlayerAndTheClockStarts()
     {
         Play.Load();
         story_football ball = Play.Find<story_football>("story_football");
@@ -28,7 +28,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void J17_J18_FinishingShowsTheTimeAndKeepsTheBest()
+    public void FinishingShowsTheTimeAndKeepsTheBest()
     {
         Play.AfterIntro();
         float running = float.Parse(Text("curenttime"));
@@ -52,7 +52,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void J19_EscapePausesAndResumesUntilTheLevelIsPassed()
+    public void EscapePausesAndResumesUntilTheLevelIsPassed()
     {
         Play.AfterIntro();
         Play.Tap("escape");
@@ -80,7 +80,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void J20_ScenesGameOverQuitAndTheLink()
+    public void ScenesGameOverQuitAndTheLink()
     {
         Play.Load();
         GameManager first = GameManager.instance;
@@ -102,7 +102,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void J21_HitStopSlowsTimeAndNamedSoundsPlay()
+    public void HitStopSlowsTimeAndNamedSoundsPlay()
     {
         Play.AfterIntro();
         GameManager.instance.Lagframe(0.2f, 0.1f);
@@ -114,7 +114,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void J22_ThePoolHandsOutAndTakesBackObjects()
+    public void ThePoolHandsOutAndTakesBackObjects()
     {
         Play.Load();
         GameManager manager = GameManager.instance;
@@ -147,7 +147,7 @@ public class FlowTests
     }
 
     [Fact]
-    public void J23_NamedClipsEventsCallbacksAndDeletingALayer()
+    public void NamedClipsEventsCallbacksAndDeletingALayer()
     {
         Play.Load();
         AnimationCollictiones clips = Play.Player.GetComponent<AnimationCollictiones>();

@@ -5,7 +5,7 @@ using Xunit;
 public class LevelTests
 {
     [Fact]
-    public void J1_StartingALevelWakesTheManagersAndPoolsThePrePrefabs()
+    public void StartingALevelWakesTheManagersAndPoolsThePrePrefabs()
     {
         Play.Load();
         GameManager manager = GameManager.instance;
@@ -19,7 +19,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J3_WalkingRunningAndTheWall()
+    public void WalkingRunningAndTheWall()
     {
         Play.AfterIntro();
         Player player = Play.Player;
@@ -51,7 +51,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J3_TheStageBoundsClampTheWalk()
+    public void TheStageBoundsClampTheWalk()
     {
         Play.AfterIntro();
         Play.Hold("w", 4);
@@ -59,7 +59,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J3_ReleasingDownGlidesAsReleasingUpDoes()
+    public void ReleasingDownGlidesAsReleasingUpDoes()
     {
         Play.AfterIntro();
         Play.Hold("s", 1);

@@ -13,7 +13,7 @@ public class TrapTests
     }
 
     [Fact]
-    public void J11_EachTrapAttacksOnTouchAndHitsOnceUntilReset()
+    public void EachTrapAttacksOnTouchAndHitsOnceUntilReset()
     {
         Play.AfterIntro();
         Play.Find<Car>("Car").gameObject.SetActive(false);
@@ -34,7 +34,7 @@ public class TrapTests
     }
 
     [Fact]
-    public void J12_TheCarDrivesHitsHidesAndShowsAgainWhenThePlayerIsFar()
+    public void TheCarDrivesHitsHidesAndShowsAgainWhenThePlayerIsFar()
     {
         Play.AfterIntro();
         Car car = Play.Find<Car>("Car");
@@ -55,7 +55,7 @@ public class TrapTests
     }
 
     [Fact]
-    public void J13_BottlesHitOnTheirRowAndFlyOff()
+    public void BottlesHitOnTheirRowAndFlyOff()
     {
         Play.AfterIntro();
         Play.Find<Car>("Car").gameObject.SetActive(false);
@@ -83,7 +83,7 @@ public class TrapTests
     }
 
     [Fact]
-    public void J14_ThrownBallsHitTheirTarget()
+    public void ThrownBallsHitTheirTarget()
     {
         Play.AfterIntro();
         Play.Find<Car>("Car").gameObject.SetActive(false);
@@ -113,7 +113,7 @@ public class TrapTests
     }
 
     [Fact]
-    public void J15_PipeSignAndRuinwallPlayTheirClipEvents()
+    public void PipeSignAndRuinwallPlayTheirClipEvents()
     {
         Play.AfterIntro();
         Play.Find<Car>("Car").gameObject.SetActive(false);
@@ -157,7 +157,7 @@ public class TrapTests
     }
 
     [Fact]
-    public void J16_FarObjectsAreHiddenAndResetNearOnesShown()
+    public void FarObjectsAreHiddenAndResetNearOnesShown()
     {
         Play.AfterIntro();
         Trap trap = Play.Find<Trap>("trap");
