@@ -30,17 +30,17 @@ public class AnimationCollictiones : NamedAnimancerComponent
         // and CurrentAnimationName throws until a named play happens.
         if (GetClips.Count > 0 && AutoPlayFirstAnimation)
         {
-            Play(GetAniamtionClip(0));
+            Play(GetAnimationClip(0));
         }
 
 
     }
-    public Animancer.ClipTransition GetAniamtionClip(int index)
+    public Animancer.ClipTransition GetAnimationClip(int index)
     {
         return GetClips[index].Clip;
     }
 
-    public Animancer.ClipTransition GetAniamtionClip(string clipName)
+    public Animancer.ClipTransition GetAnimationClip(string clipName)
     {
         // Throws KeyNotFoundException for an unknown name; JudgeContainsAnimation checks first.
         return AllClips[clipName];
@@ -70,7 +70,7 @@ public class AnimationCollictiones : NamedAnimancerComponent
     /// <returns></returns>
     public string GetCurrentClipName(int layer = 0)
     {
-        return GetAniamtionClip(NowAnimationName[layer]).Name;
+        return GetAnimationClip(NowAnimationName[layer]).Name;
     }
     /// <summary>
     /// 播放动画的接口,直接通过编辑器传动画名进来
@@ -106,7 +106,7 @@ public class AnimationCollictiones : NamedAnimancerComponent
                 NowAnimationName.Add(layer, Name);
             }
             NowAnimationName[layer] = Name;
-            AnimancerState clip = Layers[layer].Play(GetAniamtionClip(NowAnimationName[layer]), Fade, fadeMode);
+            AnimancerState clip = Layers[layer].Play(GetAnimationClip(NowAnimationName[layer]), Fade, fadeMode);
             if (Exit != null)
             {
                 ExitEvent.Register(clip, new System.Action(() =>

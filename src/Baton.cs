@@ -49,9 +49,9 @@ public class Baton : Weapon
     }
     /// <summary>
     /// Corners are built around the origin and scaled. Casting to Vector4 leaves w at 0, so the
-    /// matrix applies rotation and scale but not position. atatckPos adds the position.
+    /// matrix applies rotation and scale but not position. attackPosition adds the position.
     /// </summary>
-    private void DrawOverlapBoxNonAllocArea(Vector3 atatckPos, Vector3 attackArea, float attackScale, Transform MatrixTransform)
+    private void DrawOverlapBoxNonAllocArea(Vector3 attackPosition, Vector3 attackArea, float attackScale, Transform MatrixTransform)
     {
         Gizmos.color = Color.red;
 
@@ -79,8 +79,8 @@ public class Baton : Weapon
         });
         foreach (Line line in lines)
         {
-            Vector3 point1_2 = atatckPos + (Vector3)(MatrixTransform.localToWorldMatrix * (Vector4)((Vector3)line.Point1 * attackScale));
-            Vector3 point2_2 = atatckPos + (Vector3)(MatrixTransform.localToWorldMatrix * (Vector4)((Vector3)line.Point2 * attackScale));
+            Vector3 point1_2 = attackPosition + (Vector3)(MatrixTransform.localToWorldMatrix * (Vector4)((Vector3)line.Point1 * attackScale));
+            Vector3 point2_2 = attackPosition + (Vector3)(MatrixTransform.localToWorldMatrix * (Vector4)((Vector3)line.Point2 * attackScale));
 
             Gizmos.DrawLine(point1_2, point2_2);
         }

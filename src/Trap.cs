@@ -57,9 +57,9 @@ public class Trap : ObjBase
     }
     protected virtual void OnTriggerEnter2D(Collider2D other)
     {
-        Ontigger();
+        OnTrigger();
     }
-    protected virtual void Ontigger()
+    protected virtual void OnTrigger()
     {
         if (!attacked)
         {

@@ -26,9 +26,9 @@ public class sign_2 : Trap
         }
     attackLevel++;
     }
-    protected override void Ontigger()
+    protected override void OnTrigger()
     {
-        base.Ontigger();
+        base.OnTrigger();
         print(attackLevel+":" + GameManager.instance.player.IsFly);
         // Once attackLevel passes 2, a flying player is knocked back and attack_3 plays.
         if(attackLevel>2 && GameManager.instance.player.IsFly)
