@@ -19,12 +19,10 @@ public class Aimman : Police
     {
         base.Start();
         // Registered under "Gohome" so Aim_Man_WaitBack can call it by name.
-        AppendAction.Add("Gohome", new MyBoolAction(Gohome));
+        AppendAction.Add("Gohome", Gohome);
     }
     bool Gohome()
     {
-        Vector2 v = SpawnPos - (Vector2)m_Transform.position;
-        v.Normalize();
         return true;
     }
 
@@ -141,7 +139,6 @@ public class Aimman : Police
             }
         });
         events.Add(new AnimancerEvent(0.7f,
-       new System.Action(
            () =>
            {
 
@@ -160,7 +157,7 @@ public class Aimman : Police
                    GameManager.instance.player.m_Transform.localPosition = new Vector3(-0.695f, 0.451f, 0.001f);
                    GameManager.instance.player.Direction = Vector2.right * Face;
                }
-           })));
+           }));
 
         MasterAudio.PlaySound3DAtVector3("抓住", m_Transform.position);
         GotoAnimtion("catch",0,0.15f,FadeMode.FromStart,null,null,events,false,gameObject.name);

@@ -1,5 +1,4 @@
 using Animancer;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -90,7 +89,7 @@ public class AnimationCollictiones : NamedAnimancerComponent
     /// <param name="fadeMode">交叉渐变</param>
     /// <param name="Exit">退出动画方法的订阅</param>
     /// <returns></returns>
-    public bool GotoAnimtion(string Name, int layer = 0, Single Fade = 0.15f, FadeMode fadeMode = FadeMode.FromStart, UnityAction End = null, UnityAction Exit = null, List<AnimancerEvent> AppendAction = null, bool Repeat = false)
+    public bool GotoAnimtion(string Name, int layer = 0, float Fade = 0.15f, FadeMode fadeMode = FadeMode.FromStart, UnityAction End = null, UnityAction Exit = null, List<AnimancerEvent> AppendAction = null, bool Repeat = false)
     {
         // An unknown name returns false and leaves the current state untouched.
         if (!JudgeContainsAnimation(Name))
@@ -109,10 +108,10 @@ public class AnimationCollictiones : NamedAnimancerComponent
             AnimancerState clip = Layers[layer].Play(GetAnimationClip(NowAnimationName[layer]), Fade, fadeMode);
             if (Exit != null)
             {
-                ExitEvent.Register(clip, new System.Action(() =>
+                ExitEvent.Register(clip, () =>
                 {
                     Exit?.Invoke();
-                }));
+                });
             }
             if (AppendAction != null)
             {
@@ -128,10 +127,10 @@ public class AnimationCollictiones : NamedAnimancerComponent
             }
             // OnEnd replaces the previous end callback; a null End leaves the old one in place.
             if (End != null)
-                clip.Events.OnEnd = new System.Action(() =>
+                clip.Events.OnEnd = () =>
                 {
                     End.Invoke();
-                });
+                };
         }
         return true;
     }

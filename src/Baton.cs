@@ -30,10 +30,8 @@ public class Baton : Weapon
             // of each other on y.
             if (MyTools.GetAbs(enemyY.y - playerY.y) < MapManager.instance.Map_Y_Judge)
             {
-                Vector2 attackdirection = Vector2.left;
-                // This local attackdirection hides the field. Knockback is (-1, 0.7) with zero
-                // damage.
-                GameManager.instance.player.GetAttack(attackdirection + Vector2.up * 0.7f, 0, AttackType.NormalAttack);
+                // Knockback is (-1, 0.7) with zero damage.
+                GameManager.instance.player.GetAttack(Vector2.left + Vector2.up * 0.7f, 0, AttackType.NormalAttack);
                 // Clear the slot so the next call doesn't reuse this hit.
                 AroundAim[0] = null;
             }

@@ -69,7 +69,7 @@ public class chucaoji : Man
                 Action = false;
             });
 
-        }); ;
+        });
         return true;
     }
 }

@@ -10,7 +10,7 @@ public class luntai : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D other) {
         over = true;
         GameManager.instance.player.SetCanMove = true;
-        GameManager.instance.player.m_Transform.position = new Vector3(278.510010f,-3.26000023f,-0.326000005f);
+        GameManager.instance.player.m_Transform.position = new Vector3(278.51f,-3.2600002f,-0.326f);
         GameManager.instance.player.Direction = Vector2.left;
         GameManager.instance.player.Sleep();
         GameManager.instance.Game_State = game_state.complete;

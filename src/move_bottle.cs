@@ -48,9 +48,6 @@ public class move_bottle : Trap
             // The rolling sound stops before the impact sound so the two don't overlap.
             MasterAudio.StopAllSoundsOfTransform(m_Transform);
         MasterAudio.PlaySound3DAtTransform("酒瓶碰到",m_Transform);
-            Vector2 direction = Vector2.left;
-            direction.y = 0.5f;
-            
             m_Transform.DOMove(m_Transform.position+(Vector3)Vector2.one * 10,1).OnUpdate(
                     ()=>{
                         m_Transform.Rotate(0,0, Time.deltaTime*360);
