@@ -25,12 +25,13 @@ public class PlayerInput : IDisposable
     {
         public InputAction Cancel = new InputAction("Cancel", InputActionType.Button, "<Keyboard>/escape");
     }
+    InputAction[] AllActions => new[] { Player.Move, Player.Run, Player.Hand, Player.Foot, UI.Cancel };
     public void Enable()
     {
-        foreach (InputAction action in new[] { Player.Move, Player.Run, Player.Hand, Player.Foot, UI.Cancel }) action.Enable();
+        foreach (InputAction action in AllActions) action.Enable();
     }
     public void Dispose()
     {
-        foreach (InputAction action in new[] { Player.Move, Player.Run, Player.Hand, Player.Foot, UI.Cancel }) action.Dispose();
+        foreach (InputAction action in AllActions) action.Dispose();
     }
 }
