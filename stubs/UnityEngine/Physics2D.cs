@@ -2,6 +2,7 @@
 // as an axis-aligned box (offset, size, trigger flag; a polygon is taken as its box), Physics2D
 // (overlap circle, overlap box, raycast, by layer mask) and RaycastHit2D. Box queries ignore the angle.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -47,13 +48,19 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
 
+        /// <summary>The enabled, live colliders on the layer mask.</summary>
+        static IEnumerable<Collider2D> Colliders(int layerMask)
+        {
+            foreach (Component c in Host.components)
+                if (c is Collider2D col && col.enabled && !col.destroyed && col.gameObject.activeInHierarchy && (layerMask & (1 << col.gameObject.layer)) != 0)
+                    yield return col;
+        }
+
         static int Fill(Collider2D[] results, Func<Collider2D, bool> hits, int layerMask)
         {
             int count = 0;
-            foreach (Component c in Host.components.ToArray())
-                if (count < results.Length && c is Collider2D col && col.enabled && !col.destroyed && col.gameObject.activeInHierarchy
-                    && (layerMask & (1 << col.gameObject.layer)) != 0 && hits(col))
-                    results[count++] = col;
+            foreach (Collider2D col in Colliders(layerMask))
+                if (count < results.Length && hits(col)) results[count++] = col;
             return count;
         }
 
@@ -78,12 +85,10 @@ namespace UnityEngine
         {
             RaycastHit2D best = new RaycastHit2D { distance = float.MaxValue };
             direction = direction.normalized;
-            Collider2D[] all = new Collider2D[256];
-            int count = Fill(all, c => true, layerMask);
-            for (int i = 0; i < count; i++)
+            foreach (Collider2D col in Colliders(layerMask))
             {
                 float enter = 0, exit = distance;
-                Vector2 min = all[i].Min, max = all[i].Max;
+                Vector2 min = col.Min, max = col.Max;
                 bool miss = false;
                 for (int axis = 0; axis < 2 && !miss; axis++)
                 {
@@ -96,7 +101,7 @@ namespace UnityEngine
                     miss = enter > exit;
                 }
                 if (!miss && enter < best.distance)
-                    best = new RaycastHit2D { collider = all[i], distance = enter, point = origin + direction * enter };
+                    best = new RaycastHit2D { collider = col, distance = enter, point = origin + direction * enter };
             }
             return best.collider == null ? new RaycastHit2D() : best;
         }
